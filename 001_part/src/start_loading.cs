@@ -175,8 +175,8 @@ public class start_loading : MonoBehaviour {
         }
 	}
 	void FixedUpdate () {
-        
-		if (!firstLoad) {rotationAngle++;
+        // The splash waits for the activation answer, so a slow or missing answer can't pass it.
+		if (!firstLoad && !getAuth) {rotationAngle++;
 			if (rotationAngle > this.ransay) {
 				Application.LoadLevel ("main_menu");
 			}
