@@ -80,9 +80,21 @@ public static class Sahneler
 		}
 	}
 
+	/// <summary>
+	/// The files that the first scene names; a start at a later scene names them as start_loading
+	/// does, and leaves its activation check to it.
+	/// </summary>
+	public static void Dosyalar()
+	{
+		generalInfo.FILE_PATH = Application.persistentDataPath + "/AppGuid.txt";
+		generalInfo.AC_FILE_PATH = Application.persistentDataPath + "/AccountInfo2.txt";
+		generalInfo.OS = "Android";
+	}
+
 	public static void Main(string[] args)
 	{
 		Kaydet();
+		Dosyalar();
 		Engine.Run(args.Length > 0 ? args[0] : "start_loading", Console.In, Console.Out);
 	}
 }

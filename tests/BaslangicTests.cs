@@ -10,7 +10,7 @@ public class BaslangicTests
 	public void Yeni_kurulum_aktivasyon_adresini_acar_ve_kapanir()
 	{
 		Baslat("start_loading");
-		Assert.True(Var("Aktivasyon"));
+		Gorunur("Aktivasyon");
 		string cikti = Dokun("Aktivasyon");
 		Assert.Contains("OpenURL https://www.coachline.example/wsm/MobilOnay.php?MobilId=" + generalInfo.guid + "&MobilTanim=Android", cikti);
 		Assert.True(Engine.HasQuit);
@@ -23,7 +23,7 @@ public class BaslangicTests
 		Directory.CreateDirectory(klasor);
 		Baslat("start_loading", klasor);
 		Baslat("start_loading", klasor);
-		Assert.True(Var("Uygulama Onaylanmamış. Lütfen aktive edin."));
+		Gorunur("Uygulama Onaylanmamış. Lütfen aktive edin.");
 		Assert.Equal("start_loading", Engine.Scene);
 	}
 
@@ -38,7 +38,7 @@ public class BaslangicTests
 		try
 		{
 			Baslat("start_loading", klasor);
-			Assert.True(Var("Sunucudan yanıt alınamıyor."));
+			Gorunur("Sunucudan yanıt alınamıyor.");
 			Assert.Equal("start_loading", Engine.Scene);
 		}
 		finally { Environment.SetEnvironmentVariable("WWW_BASE", adres); }

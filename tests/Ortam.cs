@@ -17,10 +17,17 @@ public static class Ortam
 
 	static Ortam()
 	{
+		YeniSunucu();
+		Sahneler.Kaydet();
+	}
+
+	/// <summary>A web service stand-in with fresh state: no holds, sales or tickets.</summary>
+	public static void YeniSunucu()
+	{
+		if (Sunucu != null) Sunucu.Stop();
 		int port = BosPort();
 		Sunucu = CoachlineServer.Start(port);
 		Environment.SetEnvironmentVariable("WWW_BASE", "http://127.0.0.1:" + port);
-		Sahneler.Kaydet();
 	}
 
 	public static int BosPort()
@@ -45,6 +52,7 @@ public static class Ortam
 		generalInfo.uye = generalInfo.dontShowWarning = false;
 		message_win.pencere = loading_win.pencere = home_button.pencere = false;
 		CoachlineServer.BankaOnayi = false;
+		Sahneler.Dosyalar();
 		return Ekran = Engine.Start(sahne);
 	}
 
@@ -57,8 +65,16 @@ public static class Ortam
 	}
 
 	public static string Dokun(string metinVeyaStil) { return Ekran = Engine.Command("tap " + No(metinVeyaStil)); }
-	public static string Yaz(string stil, string yazi) { return Ekran = Engine.Command("type " + No(stil) + " " + yazi); }
+	/// <summary>Types into the first text field of the given style.</summary>
+	public static string Yaz(string stil, string yazi)
+	{
+		Control c = Engine.Controls.FirstOrDefault(k => k.Kind == "textfield" && k.Style == stil);
+		Assert.True(c != null, "no text field '" + stil + "' on\n" + Ekran);
+		return Ekran = Engine.Command("type " + c.Number + " " + yazi);
+	}
 	public static string Tus(string tus) { return Ekran = Engine.Command("key " + tus); }
+
+	public static void Gorunur(string metin) { Assert.True(Var(metin), "'" + metin + "' is not on\n" + Ekran); }
 
 	public static bool Var(string metin) { return Engine.Controls.Any(k => k.Text == metin); }
 }

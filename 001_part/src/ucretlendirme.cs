@@ -185,7 +185,11 @@ public class ucretlendirme : MonoBehaviour {
 			GUI.Label (new Rect (0,Screen.height/28,Screen.width,Screen.height/28), string.Empty,genelSTY.customStyles[21]);
 			for (int i = 0; i < res.Count; i++) {	
 				
-				GUI.Box(new Rect(0,y+(i*aralik),Screen.width,Screen.height/25), string.Empty,seritSTY);
+				// Tapping a seat's row asks whether to cancel that seat's ticket.
+				if (GUI.Button(new Rect(0,y+(i*aralik),Screen.width,Screen.height/25), string.Empty,seritSTY)) {
+					selectedReservation = res[i];
+					pencere = 5;
+				}
 				
 				GUI.Label (new Rect (Screen.width / 20,(i+2)*aralik,Screen.width/2,Screen.height/20),res[i].Name, bilet_yaziSTY);
 				
