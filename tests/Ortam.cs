@@ -48,7 +48,6 @@ public static class Ortam
 			Directory.CreateDirectory(veriKlasoru);
 		}
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", veriKlasoru);
-		Environment.SetEnvironmentVariable("DEVICE_LOCATION", null);
 		generalInfo.uye = generalInfo.dontShowWarning = false;
 		message_win.pencere = loading_win.pencere = home_button.pencere = false;
 		CoachlineServer.BankaOnayi = false;
