@@ -193,6 +193,21 @@ public class BiletTests
 	}
 
 	[Fact]
+	public void Servis_secimi_degistirilebilir()
+	{
+		KoltukPlani(uye: true);
+		Koltuk("19", null);
+		Dokun("DEVAM");
+		Dokun("Servis seçiniz");
+		Dokun("TAKSIM  (08:15)");
+		Dokun("TAKSIM  (08:15)");
+		Dokun("KADIKOY  (08:00)");
+		Dokun("Tamam");
+		Assert.Equal("4_ucretlendirme", Engine.Scene);
+		Assert.Equal("12", koltuk_secimi._sel_cl.Single().Kod);
+	}
+
+	[Fact]
 	public void Servisin_reddettigi_koltuk()
 	{
 		KoltukPlani(uye: true);

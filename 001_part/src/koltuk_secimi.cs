@@ -819,10 +819,10 @@ public class koltuk_secimi : MonoBehaviour
 				}
 				if(GUILayout.Button(_cl[i].Adi+"  ("+_cl[i].Saat+")",stay,GUILayout.Height(Screen.height/13))){
 					pencere = 2;
-					// Every pick adds a new entry, even when the passenger already had a stop;
-					// BuildParams uses SingleOrDefault on Sira, which throws when one slot has two
-					// entries.
+					// A new pick replaces the passenger's earlier stop, so BuildParams finds one
+					// entry per slot.
 					servisler[selectedService] = _cl[i].Adi+"  ("+_cl[i].Saat+")";
+					_sel_cl.RemoveAll(s => s.Sira == selectedService);
 
 					tempCl = new services.SelectedCityLines ();
 					tempCl.Kod = _cl[i].Kodu;
