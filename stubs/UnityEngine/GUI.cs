@@ -204,9 +204,10 @@ namespace UnityEngine
 			else { g.cy += h; g.extent = Math.Max(g.extent, w); }
 		}
 
-		static void Push(Group parent, float x, float y, float width, bool horizontal)
+		static void Push(bool horizontal)
 		{
-			groups.Add(new Group { x = x, y = y, cx = x, cy = y, width = width, horizontal = horizontal });
+			Group t = Top;
+			groups.Add(new Group { x = t.cx, y = t.cy, cx = t.cx, cy = t.cy, width = t.width, horizontal = horizontal });
 		}
 
 		static void Pop()
@@ -217,9 +218,9 @@ namespace UnityEngine
 				Advance(groups[groups.Count - 1], g.horizontal ? g.cx - g.x : g.extent, g.horizontal ? g.extent : g.cy - g.y);
 		}
 
-		public static void BeginHorizontal(params GUILayoutOption[] options) { Group t = Top; Push(t, t.cx, t.cy, t.width, true); }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { Push(true); }
 		public static void EndHorizontal() { Pop(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { Group t = Top; Push(t, t.cx, t.cy, t.width, false); }
+		public static void BeginVertical(params GUILayoutOption[] options) { Push(false); }
 		public static void EndVertical() { Pop(); }
 
 		public static void Space(float pixels) { Advance(Top, pixels, pixels); }
