@@ -212,8 +212,8 @@ public class BiletTests
 	{
 		KoltukPlani(uye: true);
 		Koltuk("15", null);
-		new WWW(Environment.GetEnvironmentVariable("WWW_BASE") + "/wsm/KaydetKontrolxml.php?Seferid=" + Otobus_listesi.voy_id + "&Kalkis=1&Varis=4&Koltuklar=15&AdiSoyadi=X&Cinsiyet=E");
-		System.Threading.Thread.Sleep(500);
+		WWW baska = new WWW(Environment.GetEnvironmentVariable("WWW_BASE") + "/wsm/KaydetKontrolxml.php?Seferid=" + Otobus_listesi.voy_id + "&Kalkis=1&Varis=4&Koltuklar=15&AdiSoyadi=X&Cinsiyet=E");
+		while (!baska.isDone) System.Threading.Thread.Sleep(1);
 		Dokun("DEVAM");
 		Dokun("Tamam");
 		Gorunur("15 numaralı koltuk satılmış veya rezerve edilmiş.");
