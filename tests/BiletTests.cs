@@ -7,7 +7,7 @@ using static Ortam;
 
 public class BiletTests
 {
-	static void Arama(bool uye = false)
+	internal static void Arama(bool uye = false)
 	{
 		YeniSunucu();
 		Baslat("main_menu");

@@ -254,10 +254,7 @@ public class EkranTests
 	[Fact]
 	public void Ana_menu_dugmesi_sorar()
 	{
-		YeniSunucu();
-		Baslat("main_menu");
-		Dokun("bilet_al_buton");
-		Dokun("Devam Et");
+		BiletTests.Arama();
 		Dokun("home");
 		Gorunur("Ana menüye dönmek istediğinizden emin misiniz ?");
 		Dokun("İptal");

@@ -22,7 +22,6 @@ namespace UnityEngine
 		static readonly HashSet<Component> started = new HashSet<Component>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly StringBuilder said = new StringBuilder();
-		static int frame;
 
 		internal static string pendingScene;
 		internal static bool quit;
@@ -120,7 +119,6 @@ namespace UnityEngine
 
 		static void Frame()
 		{
-			frame++;
 			if (pendingScene != null)
 			{
 				Scene = pendingScene;

@@ -180,7 +180,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (groups.Count == 0) groups.Add(new Group { x = GUI.Origin.x, y = GUI.Origin.y, cx = GUI.Origin.x, cy = GUI.Origin.y, width = Screen.width });
+				if (groups.Count == 0) Open(GUI.Origin.x, GUI.Origin.y, Screen.width, false);
 				return groups[groups.Count - 1];
 			}
 		}
@@ -204,10 +204,15 @@ namespace UnityEngine
 			else { g.cy += h; g.extent = Math.Max(g.extent, w); }
 		}
 
+		static void Open(float x, float y, float width, bool horizontal)
+		{
+			groups.Add(new Group { x = x, y = y, cx = x, cy = y, width = width, horizontal = horizontal });
+		}
+
 		static void Push(bool horizontal)
 		{
 			Group t = Top;
-			groups.Add(new Group { x = t.cx, y = t.cy, cx = t.cx, cy = t.cy, width = t.width, horizontal = horizontal });
+			Open(t.cx, t.cy, t.width, horizontal);
 		}
 
 		static void Pop()
@@ -229,7 +234,7 @@ namespace UnityEngine
 		{
 			Rect r = GUI.Abs(screenRect);
 			GUI.origins.Add(new Vector2(r.x, r.y));
-			groups.Add(new Group { x = r.x, y = r.y, cx = r.x, cy = r.y, width = r.width });
+			Open(r.x, r.y, r.width, false);
 		}
 
 		public static void EndArea()
@@ -247,7 +252,7 @@ namespace UnityEngine
 		{
 			Rect r = Next(options);
 			GUI.origins.Add(new Vector2(r.x - scrollPosition.x, r.y - scrollPosition.y));
-			groups.Add(new Group { x = GUI.Origin.x, y = GUI.Origin.y, cx = GUI.Origin.x, cy = GUI.Origin.y, width = r.width });
+			Open(GUI.Origin.x, GUI.Origin.y, r.width, false);
 			return scrollPosition;
 		}
 
