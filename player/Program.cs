@@ -77,6 +77,8 @@ public static class Sahneler
 				alan.SetValue(bilesen, Resources.Load("genelSTY"));
 			else if (alan.FieldType == typeof(GUITexture))
 				alan.SetValue(bilesen, Doku(alan.Name));
+			else if (alan.FieldType == typeof(Texture2D))
+				alan.SetValue(bilesen, new Texture2D { name = alan.Name });
 		}
 	}
 

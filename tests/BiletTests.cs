@@ -285,7 +285,7 @@ public class BiletTests
 		Dokun("uye_menu_buton");
 		Dokun("BİLETLERİM");
 		Assert.Equal("biletlerim", Engine.Scene);
-		Assert.Equal(2, Engine.Controls.Count(c => c.Text.Contains("ISTANBUL ESENLER - ANKARA ASTI")));
+		Assert.Equal(3, Engine.Controls.Count(c => c.Text.Contains("ISTANBUL ESENLER - ANKARA ASTI")));
 	}
 
 	[Fact]

@@ -87,7 +87,7 @@ public class EkranTests
 	{
 		YeniSunucu();
 		Baslat("user_sign_in");
-		GirisYap();
+		GirisYap("11223344556", "5678");
 		Dokun("uye_menu_buton");
 		Assert.Equal("uye_puan_bilet", Engine.Scene);
 		Dokun("BİLETLERİM");
@@ -95,7 +95,7 @@ public class EkranTests
 		Dokun("pencere_buton");
 		Dokun("PUANLARIM");
 		Assert.Equal("uye_bilgileri", Engine.Scene);
-		Assert.True(Var("5321234567") && Var("AHMET YILMAZ") && Var("250") && Var("180"));
+		Assert.True(Var("5051122334") && Var("MEHMET DEMIR") && Var("40") && Var("25"));
 		Dokun("geriSTY");
 		Dokun("OTURUMU KAPAT");
 		Dokun("Tamam");
@@ -108,33 +108,18 @@ public class EkranTests
 	public void Biletlerim_listesi_ve_detayi()
 	{
 		YeniSunucu();
-		IstanbulBilet("12", "ALI VELI");
 		Baslat("user_sign_in");
-		Yaz("user_field", "10987654321");
-		Yaz("pass_field", "abcd");
-		Dokun("Giriş");
+		GirisYap("10987654321", "abcd");
 		Dokun("uye_menu_buton");
 		Dokun("BİLETLERİM");
-		Assert.Contains(Engine.Controls, c => c.Text.EndsWith("ISTANBUL ESENLER - ANKARA ASTI\nKoltuk: 12"));
+		Assert.Single(Engine.Controls, c => c.Text.Contains("Koltuk: "));
+		Gorunur("25.10.2026\n11:00 IZMIT - ANKARA ASTI\nKoltuk: 21");
 		Dokun("btn_sty1");
-		Assert.True(Var("ALI VELI") && Var("Erkek") && Var("135.00 TL") && Var("Satış"));
+		Assert.True(Var("25.10.2026 11:00") && Var("AYSE KAYA") && Var("Bayan") && Var("98.18 TL") && Var("Satış"));
 		Dokun("TAMAM");
 		Tus("escape");
 		Assert.Equal("uye_puan_bilet", Engine.Scene);
 	}
-
-	/// <summary>A ticket bought for member 10987654321 straight through the service, the bank approving.</summary>
-	static void IstanbulBilet(string koltuk, string ad)
-	{
-		string adres = Environment.GetEnvironmentVariable("WWW_BASE") + "/wsm/";
-		string sefer = "1-" + DateTime.Now.ToString("yyyyMMdd");
-		System.Xml.Linq.XElement r = System.Xml.Linq.XElement.Parse(Al(adres + "KaydetKontrolxml.php?Seferid=" + sefer + "&Kalkis=1&Varis=4&Koltuklar=" + koltuk + "&AdiSoyadi=" + ad.Replace(" ", "+") + "&Cinsiyet=E"));
-		Coachline.CoachlineServer.BankaOnayi = true;
-		try { Al(adres + "Kaydetxml.php?SeferBiletid=" + (string)r.Element("bilet").Element("id") + "&TransactionId=" + (string)r.Element("transactionid") + "&UyeNo=10987654321"); }
-		finally { Coachline.CoachlineServer.BankaOnayi = false; }
-	}
-
-	static string Al(string url) { return new System.Net.Http.HttpClient().GetStringAsync(url).Result; }
 
 	[Fact]
 	public void Subeler_il_ve_konuma_gore()

@@ -43,6 +43,9 @@ namespace Coachline
 		{
 			data = XElement.Load(Path.Combine(AppContext.BaseDirectory, "data.xml"));
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			// A member's list starts from the tickets bought before, one element a ticket in the data.
+			foreach (XElement u in data.Element("uyeler").Elements())
+				biletler[A(u, "no")] = u.Elements("bilet").Select(b => new XElement("Bilet", b.Attributes().Select(a => new XElement(a.Name, a.Value)))).ToList();
 		}
 
 		public static CoachlineServer Start(int port)
