@@ -197,14 +197,19 @@ public class BiletTests
 	{
 		KoltukPlani(uye: true);
 		Koltuk("19", null);
+		Koltuk("23", null);
 		Dokun("DEVAM");
-		Dokun("Servis seçiniz");
+		Engine.Command("tap " + Engine.Controls.Where(c => c.Text == "Servis seçiniz").ElementAt(1).Number);
 		Dokun("TAKSIM  (08:15)");
+		// The first seat is given up: its passenger's shuttle pick stays with the other passenger.
+		Dokun("geriSTY");
+		Dokun("19");
+		Dokun("DEVAM");
 		Dokun("TAKSIM  (08:15)");
 		Dokun("KADIKOY  (08:00)");
 		Dokun("Tamam");
 		Assert.Equal("4_ucretlendirme", Engine.Scene);
-		Assert.Equal("12", koltuk_secimi._sel_cl.Single().Kod);
+		Assert.Equal(("12", 0), (koltuk_secimi._sel_cl.Single().Kod, koltuk_secimi._sel_cl.Single().Sira));
 	}
 
 	[Fact]
@@ -218,6 +223,17 @@ public class BiletTests
 		Dokun("Tamam");
 		Gorunur("15 numaralı koltuk satılmış veya rezerve edilmiş.");
 		Assert.Equal("3_koltuk_secimi", Engine.Scene);
+		// With no answer for the shuttle points, DEVAM goes on without the shuttle step.
+		Sunucu.Stop();
+		try
+		{
+			Baslat("3_koltuk_secimi");
+			Dokun("pencere_buton");
+			Koltuk("19", "Ali Veli");
+			Dokun("DEVAM");
+			Assert.Contains(Engine.Controls, c => c.Text.StartsWith("Lütfen Size Ulaşabileceğimiz Bir Numara Giriniz."));
+		}
+		finally { YeniSunucu(); }
 	}
 
 	[Fact]
@@ -249,17 +265,20 @@ public class BiletTests
 	}
 
 	[Fact]
-	public void Son_kullanma_tarihi_bir_aydan_ileri_olmali()
+	public void Son_kullanma_tarihi_gecmis_ay_reddedilir()
 	{
 		OdemeEkrani();
 		string tarih = DateTime.Now.AddMonths(1).ToString("MM/yy");
 		Dokun(tarih);
 		Dokun("Tamam");
+		Assert.False(Var("Kartınızın Son Kullanma Tarihi Geçmiştir."));
+		Dokun(tarih);
+		for (int i = 0; i < 2; i++)
+			Engine.Command("tap " + Engine.Controls.Where(c => c.Style == "date_labelSTY" && c.Text == string.Empty).ElementAt(2).Number);
+		Dokun("Tamam");
 		Gorunur("Kartınızın Son Kullanma Tarihi Geçmiştir.");
 		Dokun("pencere_buton");
-		Engine.Command("tap " + Engine.Controls.Where(c => c.Style == "date_labelSTY" && c.Text == string.Empty).First().Number);
-		Dokun("Tamam");
-		Assert.True(Var(DateTime.Now.AddMonths(2).ToString("MM/yy")));
+		Assert.True(Var(DateTime.Now.AddMonths(1).ToString("MM")));
 	}
 
 	[Fact]
@@ -279,6 +298,7 @@ public class BiletTests
 		FormuDoldur();
 		CoachlineServer.BankaOnayi = true;
 		Dokun("Satın Al");
+		Assert.DoesNotContain("1234567812345678", Sunucu.SonAdres);
 		Gorunur(" TEŞEKKÜRLER\n\nBilet İşleminiz Tamamlandı.\nKeyifli Yolculuklar Dileriz.");
 		Dokun("Tamam");
 		Assert.Equal("main_menu", Engine.Scene);

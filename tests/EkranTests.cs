@@ -51,9 +51,10 @@ public class EkranTests
 	{
 		Baslat("user_sign_in");
 		Assert.Contains("OpenURL https://www.coachline.example/Card-Uye-Ol.php", Dokun("Üye Ol"));
-		Yaz("user_field", "12345678901");
+		Yaz("pass_field", "gizli");
 		Dokun("Giriş");
 		Assert.Contains(Engine.Controls, c => c.Text.StartsWith("Lütfen kullanıcı bilgilerini doldurunuz."));
+		Assert.DoesNotContain(Engine.Controls, c => c.Text.Contains("gizli"));
 		Dokun("pencere_buton");
 		GirisYap("12345678901", "yanlis");
 		Gorunur("Üyelik Bilgilerinizi Hatalı Girdiniz.\nLütfen Tekrar Deneyiniz.");
@@ -260,10 +261,17 @@ public class EkranTests
 		Baslat("main_menu");
 		string adres = Environment.GetEnvironmentVariable("WWW_BASE");
 		Environment.SetEnvironmentVariable("WWW_BASE", "http://127.0.0.1:" + BosPort());
-		try { Dokun("bayilikler_buton"); }
+		try
+		{
+			Dokun("bayilikler_buton");
+			Gorunur("Sunucudan yanıt alınamıyor.");
+			Assert.False(Var("Yükleniyor."));
+			Dokun("pencere_buton");
+			Dokun("bilet_al_buton");
+			Dokun("Devam Et");
+		}
 		finally { Environment.SetEnvironmentVariable("WWW_BASE", adres); }
-		Gorunur("Sunucudan yanıt alınamıyor.");
-		Assert.False(Var("Yükleniyor."));
+		Gorunur("Bir hata ile karşılaşıldı. Bağlantınızı kontrol edin.");
 	}
 
 	[Fact]

@@ -196,7 +196,7 @@ public class Otobus_listesi : MonoBehaviour
 					Otobus_listesi.selected_voy = i;
 					Otobus_listesi.voy_id = _voy[i].v_id;
 					generalInfo.son_sefer_saati = _voy[i].saat;
-					generalInfo.son_fiyat = Convert.ToDecimal(_voy[i].hemenal);
+					generalInfo.son_fiyat = Convert.ToDecimal(_voy[i].hemenal, System.Globalization.CultureInfo.InvariantCulture);
 					this.getseats = true;
 					// The seat list is cleared before the request starts, because Update treats a
 					// non-empty seatList as "seats arrived" and changes scene at that point. Stale

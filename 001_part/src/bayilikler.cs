@@ -337,4 +337,10 @@ public class bayilikler : MonoBehaviour {
             if (num > 3) num = 0;
         }
     }
+
+    // The location service started in Start is stopped when the screen is left.
+    void OnDestroy()
+    {
+        Input.location.Stop();
+    }
 }

@@ -329,7 +329,13 @@ public class koltuk_secimi : MonoBehaviour
 								// free seat can open the passenger dialog.
 								if(stay != koltuk_butSTY2){
 									if(stay == koltuk_butSTY1){
-										_reservations.Remove(_reservations.SingleOrDefault(s => s.SeatNo == q.kno));
+										// Shuttle picks are kept by passenger index, so those after the
+										// removed seat move up one place with their passengers.
+										int sira = _reservations.FindIndex(s => s.SeatNo == q.kno);
+										_reservations.RemoveAt(sira);
+										_sel_cl.RemoveAll(s => s.Sira == sira);
+										_sel_cl.ForEach(s => { if (s.Sira > sira) s.Sira--; });
+										servisler = servisler.Where((s, n) => n != sira).Concat(new[] {"Servis seçiniz"}).ToArray();
 										stay = koltuk_butSTY2;
 									}else{
 										message_win.showMessage("Seçilen koltuk üzerinde işlem yapamazsınız.");
@@ -379,8 +385,8 @@ public class koltuk_secimi : MonoBehaviour
             if (GUI.Button(new Rect(Screen.width / 6f, Screen.height / 1.1f, Screen.width / 1.5f, Screen.height / 11), "DEVAM", genelSTY.button))
             {
                 // A non-null code on the first city line means shuttle stops exist, so the shuttle
-                // step is shown first. Throws if the city-line list is still empty.
-                if (_cl[0].Kodu != null)
+                // step is shown first. An empty city-line list means no shuttle step.
+                if (_cl.Count > 0 && _cl[0].Kodu != null)
                 {
                     pencere = 2;
                 }

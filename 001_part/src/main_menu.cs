@@ -167,8 +167,8 @@ public class main_menu : MonoBehaviour {
 			Application.LoadLevel("bayilikler");	
 		}
 		if(gototickets){
-			// An empty list means still waiting, so Update returns and checks again next frame.
-			if(services.departures.Count == 0) return;
+			// An empty list while loading means still waiting, so Update returns and checks again next frame.
+			if(services.departures.Count == 0 && loading_win.pencere) return;
 			if(services.departures.Count > 0){
 				gototickets = false;
 				Application.LoadLevel("1_Sefer_sorgula");	

@@ -270,6 +270,7 @@ public class services {
 				Debug.Log ("Count:" + departures.Count);
 			}
 		}
+		loading_win.pencere = false;
 	}
 
 
@@ -673,7 +674,7 @@ public class services {
 							} else if (childsChild [m].Name == "koltuk") {
 								s.koltuk = (childsChild [m].InnerText) ?? string.Empty;
 							} else if (childsChild [m].Name == "birimfiyat") {
-								s.birimfiyat = Convert.ToDecimal(childsChild [m].InnerText);
+								s.birimfiyat = childsChild [m].InnerText == string.Empty ? 0 : Convert.ToDecimal(childsChild [m].InnerText, System.Globalization.CultureInfo.InvariantCulture);
 							} else if (childsChild [m].Name == "adisoyadi") {
 								s.adisoyadi = (childsChild [m].InnerText) ?? string.Empty;
 							} else if (childsChild [m].Name == "basarili") {
@@ -710,14 +711,16 @@ public class services {
 			"KurumID=" + k_id +
 			"&KurumPassword=" + k_pass +
 			"&SeferBiletid=" + seferbiletid +
-			"&Kartno=" + WWW.EscapeURL(kartno) +
-			"&SKTarih=" + sktarih +
-			"&Cvc=" + cvc +
-			"&KartAdi=" + WWW.EscapeURL(kartadi) +
 			"&UyeNo=" + WWW.EscapeURL(uyeno) +
 			"&TransactionId=" + transactionid;
+		// Card data goes in the POST body, not in the address that servers and proxies log.
+		WWWForm kart = new WWWForm ();
+		kart.AddField ("Kartno", kartno);
+		kart.AddField ("SKTarih", sktarih);
+		kart.AddField ("Cvc", cvc);
+		kart.AddField ("KartAdi", kartadi);
 
-		WWW request = new WWW (url);
+		WWW request = new WWW (url, kart);
 		while (!request.isDone) {
 			yield return string.Empty;
 		}
@@ -1248,8 +1251,9 @@ public class services {
 
 	public List<Ticket> GetTickets()
 	{
-		tickets.Reverse ();
-		return tickets;
+		List<Ticket> t = new List<Ticket> (tickets);
+		t.Reverse ();
+		return t;
 	}
 
 	public IEnumerator GetTicketsRequest()

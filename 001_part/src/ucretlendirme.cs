@@ -565,9 +565,9 @@ public class ucretlendirme : MonoBehaviour {
 			//Onayla
 			if (GUI.Button (new Rect ((Screen.width - Screen.width / 3.5f) / 4.3f, Screen.height / 1.55f, Screen.width / 3.1f, Screen.height/18f), "Tamam", date_labelSTY)) {			
 				pencere=0;
-				// The expiry must be at least a month past today; if it is not, the date is reset
-				// to one month ahead and the picker stays open.
-				if(dater.Date<=System.DateTime.Now.Date.AddMonths(1)){
+				// A card is valid to the end of its expiry month, so only a month already past is
+				// refused; the date is then reset to one month ahead and the picker stays open.
+				if(dater.Year*12+dater.Month < System.DateTime.Now.Year*12+System.DateTime.Now.Month){
 					message_win.showMessage("Kartınızın Son Kullanma Tarihi Geçmiştir.");
 					dater = System.DateTime.Now.AddMonths(1);
 					pencere=3;

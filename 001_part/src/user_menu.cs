@@ -139,7 +139,7 @@ public class User_menu : MonoBehaviour {
             }
             else
             {
-                message_win.showMessage("Lütfen kullanıcı bilgilerini doldurunuz.\n" + userTXT + "\n" + passTXT);
+                message_win.showMessage("Lütfen kullanıcı bilgilerini doldurunuz.\n" + userTXT);
                 passTXT = string.Empty;
             }
         }

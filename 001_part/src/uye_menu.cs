@@ -72,8 +72,8 @@ public class uye_menu : MonoBehaviour {
 			GUI.Label(new Rect(Screen.width / 3.8f, Screen.height / 2.4f,  Screen.width / 2,  Screen.height / 10), "Kullanıcı Oturumunuz Kapatılacaktır. Devam Etmek İstediğinizden Emin Misiniz?", genelSTY.box);
 			if(GUI.Button (new Rect (Screen.width / 8, Screen.height / 1.8f, Screen.width / 3, Screen.height / 20), "Tamam", genelSTY.customStyles[5])){
 				generalInfo.uye = false;
-				lres.IsLoggedIn = "false";
-				generalInfo.SaveContents(lres.ADISOYADI + "|" + lres.CEPTELEFON + "|" + lres.EMAIL + "|" + lres.TCKIMLIK + "|" + lres.CINSIYETI + "|" + lres.TOPLAMPUAN + "|" + lres.KULLANILAN + "|" + lres.BEKLEYEN + "|" + lres.KULLANILABILIR + "|" + lres.IsLoggedIn, generalInfo.AC_FILE_PATH);
+				User_menu.lres.IsLoggedIn = "false";
+				generalInfo.SaveContents(User_menu.lres.ADISOYADI + "|" + User_menu.lres.CEPTELEFON + "|" + User_menu.lres.EMAIL + "|" + User_menu.lres.TCKIMLIK + "|" + User_menu.lres.CINSIYETI + "|" + User_menu.lres.TOPLAMPUAN + "|" + User_menu.lres.KULLANILAN + "|" + User_menu.lres.BEKLEYEN + "|" + User_menu.lres.KULLANILABILIR + "|" + User_menu.lres.IsLoggedIn, generalInfo.AC_FILE_PATH);
 				Application.LoadLevel("main_menu");
 			}
 			if(GUI.Button (new Rect (Screen.width / 1.8f, Screen.height / 1.8f, Screen.width / 3, Screen.height / 20), "İptal", genelSTY.customStyles[5])){

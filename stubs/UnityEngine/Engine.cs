@@ -123,6 +123,7 @@ namespace UnityEngine
 			{
 				Scene = pendingScene;
 				pendingScene = null;
+				foreach (Component c in components.ToList()) Call(c, "OnDestroy");
 				components.Clear();
 				coroutines.Clear();
 				started.Clear();

@@ -205,6 +205,7 @@ namespace UnityEngine
 			}
 		}
 		public void Start() { status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Stopped; }
+		public void Stop() { status = LocationServiceStatus.Stopped; }
 	}
 
 	public static class Input
@@ -233,8 +234,14 @@ namespace UnityEngine
 		}
 	}
 
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+	}
+
 	/// <summary>
-	/// An HTTP GET. WWW_BASE (say http://127.0.0.1:8085) takes the place of the scheme and host of
+	/// An HTTP GET, or a POST with a form. WWW_BASE (say http://127.0.0.1:8085) takes the place of the scheme and host of
 	/// every address, so the service stand-in on this machine answers.
 	/// </summary>
 	public class WWW
@@ -246,13 +253,16 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }
 
-		public WWW(string url)
+		public WWW(string url) : this(url, null) { }
+
+		/// <summary>With a form, a POST of its fields as the body.</summary>
+		public WWW(string url, WWWForm form)
 		{
 			Uri uri = new Uri(url);
 			string bas = Environment.GetEnvironmentVariable("WWW_BASE");
 			if (!string.IsNullOrEmpty(bas)) uri = new Uri(bas.TrimEnd('/') + uri.PathAndQuery);
 			Interlocked.Increment(ref pending);
-			client.GetAsync(uri).ContinueWith(t =>
+			(form == null ? client.GetAsync(uri) : client.PostAsync(uri, new FormUrlEncodedContent(form.fields))).ContinueWith(t =>
 			{
 				try
 				{

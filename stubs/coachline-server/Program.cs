@@ -37,6 +37,8 @@ namespace Coachline
 		readonly Dictionary<string, Dictionary<string, Koltuk>> koltuklar = new Dictionary<string, Dictionary<string, Koltuk>>();
 		readonly Dictionary<string, List<XElement>> biletler = new Dictionary<string, List<XElement>>();
 		public readonly List<NameValueCollection> Istekler = new List<NameValueCollection>();
+		/// <summary>The path and query of the last request, as a server's log would keep it.</summary>
+		public string SonAdres;
 		int sayac;
 
 		public CoachlineServer(int port)
@@ -81,6 +83,8 @@ namespace Coachline
 		{
 			string yol = c.Request.Url.AbsolutePath.Trim('/').Split('/').Last();
 			NameValueCollection q = HttpUtility.ParseQueryString(c.Request.Url.Query);
+			if (c.Request.HasEntityBody) q.Add(HttpUtility.ParseQueryString(new StreamReader(c.Request.InputStream).ReadToEnd()));
+			SonAdres = c.Request.Url.PathAndQuery;
 			string govde;
 			lock (kilit)
 			{
