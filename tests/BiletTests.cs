@@ -278,7 +278,7 @@ public class BiletTests
 		Dokun("Tamam");
 		Gorunur("Kartınızın Son Kullanma Tarihi Geçmiştir.");
 		Dokun("pencere_buton");
-		Assert.True(Var(DateTime.Now.AddMonths(1).ToString("MM")));
+		Assert.True(Var(DateTime.Now.AddMonths(1).ToString("MM")) && Var(DateTime.Now.AddMonths(1).ToString("yyyy")));
 	}
 
 	[Fact]

@@ -241,8 +241,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// An HTTP GET, or a POST with a form. WWW_BASE (say http://127.0.0.1:8085) takes the place of the scheme and host of
-	/// every address, so the service stand-in on this machine answers.
+	/// An HTTP GET, or a POST with a form. WWW_BASE (say http://127.0.0.1:8085) takes the place of
+	/// the scheme and host of every address, so the service stand-in on this machine answers.
 	/// </summary>
 	public class WWW
 	{
