@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Coachline;
@@ -83,10 +84,10 @@ public class ServisTests
 	public void Rezervasyon_tutar_ya_da_nedenini_soyler()
 	{
 		// A device with a comma decimal separator reads the service's prices the same.
-		System.Globalization.CultureInfo kultur = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+		CultureInfo kultur = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
 		try { Calistir(serv.GetReservationRequest("1", "4", "1-20300103", "10*11", "ALI VELI*AYSE VELI", "E*B", "5321112233", "servisyok*servisyok", "servisyok*servisyok", "123456")); }
-		finally { System.Globalization.CultureInfo.CurrentCulture = kultur; }
+		finally { CultureInfo.CurrentCulture = kultur; }
 		services.ReservationResult r = serv.GetReservationResult();
 		Assert.NotEmpty(r.transactionid);
 		Assert.All(r.bilet, b => Assert.Equal("1", b.basarili));
